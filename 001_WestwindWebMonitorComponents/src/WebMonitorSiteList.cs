@@ -385,11 +385,14 @@ namespace Westwind.WebMonitor.Components
 		private void CheckSitesAsyncRun()	
 		{	
 		
-			// *** Wire up the Events
+			// *** Wire up the Events, once per site however often checks restart
 			WebMonitorSite.OnMessageHandler omh = new WebMonitorSite.OnMessageHandler(this.OnMessage);
 			for(int lnx=0; lnx < Sites.Length; lnx++)	
 				if (Sites[lnx] != null )
+				{
+					Sites[lnx].OnMessage -= omh;
 					Sites[lnx].OnMessage += omh;
+				}
 
 			int lnStatMemory = 0;
 			lStopCheckSiteThread = false;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.ServiceProcess;
 using Westwind.WebMonitor.Components;
-using WebMonitorUi;
 
 namespace Westwind.WebMonitor
 {
@@ -92,8 +91,8 @@ namespace Westwind.WebMonitor
 
 		static void RunService() 
 		{
-			// Any registration other than Full is refused before a service is started.
-			if (UnlockKey.RegType != RegTypes.Full) 
+			// Any registration other than Service is refused before a service is started.
+			if (UnlockKey.RegType != RegTypes.Service) 
 			{
 				EventLog.WriteEntry("Application", 
 					"The Shareware version of Harborview Web Monitor cannot be run as a service",

@@ -137,7 +137,7 @@ namespace Westwind.WebMonitor
                                 Site.OnLogError +=new WebMonitorSite.WebMonitorSiteEventHandler(AddinObject.OnLogError);
                             }
                             if ( (AddinObject.AddinEventType & AddinEventTypes.AllSiteEvents) != 0 ||
-                                (AddinObject.AddinEventType & AddinEventTypes.SiteLogError) != 0 )
+                                (AddinObject.AddinEventType & AddinEventTypes.SiteLogDetail) != 0 )
                             {
                                 Site.OnLogDetail +=new WebMonitorSite.WebMonitorSiteEventHandler(AddinObject.OnLogDetail);
                             }

@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Westwind.WebMonitor;
+using Westwind.WebMonitor.Components;
+using Xunit;
+
+namespace WebMonitor.Tests
+{
+	public class SiteListAndFormsTests : InTempFolder
+	{
+		private static WebMonitorSite NewSite(WebMonitorConfig Config, string Name)
+		{
+			WebMonitorSite Site = new WebMonitorSite(Config);
+			Site.SiteName = Name;
+			Site.Active = false;
+			return Site;
+		}
+
+		private static object Field(object Instance, string Name)
+		{
+			return Instance.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Instance);
+		}
+
+		private static void Click(Form Form, string Button)
+		{
+			Form.GetType().GetMethod(Button + "_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(Form, new object[] { null, EventArgs.Empty });
+		}
+
+		[Fact]
+		public void SiteListSavesLoadsAndKeepsItsRules()
+		{
+			WebMonitorSiteList List = new WebMonitorSiteList();
+			Assert.True(List.Load(true));
+			Assert.True(List.IsNewList);
+			List.Config.MailServer = "mail.example.test";
+			List.Config.Recipients = "ops@example.test";
+			WebMonitorSite Second = NewSite(List.Config, "Second");
+			Assert.Equal("ops@example.test", Second.EmailAddress);
+			List.Add(Second);
+			WebMonitorSite Third = NewSite(List.Config, "Third");
+			List.UpdateSite(Third);
+			Third.Url = "http://127.0.0.1/changed";
+			List.UpdateSite(Third);
+			Assert.Equal(3, List.Count);
+			Assert.Same(Second, List.GetSiteByName("SECOND"));
+			Assert.Null(List.GetSiteByName("none"));
+
+			Assert.True(List.Remove(Second.SiteId));
+			Assert.False(List.Remove(Second.SiteId));
+			Assert.Equal(2, List.Count);
+			Assert.Same(Third, List[1]);
+			Assert.True(List.Save());
+
+			WebMonitorSiteList Loaded = new WebMonitorSiteList();
+			Assert.True(Loaded.Load(false));
+			Assert.False(Loaded.IsNewList);
+			Assert.Equal("mail.example.test", Loaded.Config.MailServer);
+			Assert.Equal(2, Loaded.Count);
+			WebMonitorSite Read = Loaded[Third.SiteId];
+			Assert.Equal("Third", Read.SiteName);
+			Assert.Equal("http://127.0.0.1/changed", Read.Url);
+			Assert.False(Read.Active);
+			Assert.Equal("ops@example.test", Read.EmailAddress);
+
+			File.WriteAllText(Loaded.FileName, "<WebMonitor><Sites>");
+			Assert.False(Loaded.Load(false));
+			File.Delete(Loaded.FileName);
+			Assert.False(Loaded.Load(false));
+		}
+
+		private WebMonitorMain StartMain(params string[] Names)
+		{
+			WebMonitorSiteList List = new WebMonitorSiteList();
+			List.Load(true);
+			List.Sites = new WebMonitorSite[0];
+			foreach (string Name in Names)
+				List.Add(NewSite(List.Config, Name));
+			List.Save();
+
+			WebMonitorMain Main = new WebMonitorMain();
+			Main.Show();
+			Application.DoEvents();
+			return Main;
+		}
+
+		private static void CloseMain(WebMonitorMain Main)
+		{
+			Main.SiteList.StopThreads();
+			Main.Hide();
+			Main.Dispose();
+		}
+
+		[Fact]
+		public void MainFormShowsTheSitesFromTheFile()
+		{
+			WebMonitorMain Main = StartMain("One", "Two");
+			TreeView Tree = (TreeView) Field(Main, "oSiteView");
+			Assert.Equal(2, Tree.Nodes.Count);
+			Assert.Equal("Two", Tree.Nodes[1].Text);
+			Assert.Equal(Main.SiteList.Sites[1].SiteId, Tree.Nodes[1].Tag);
+			Assert.False(Main.SiteList.lStopCheckSiteThread);
+			CloseMain(Main);
+		}
+
+		[Fact]
+		public void ConfigurationDialogBindsAndOkSaves()
+		{
+			WebMonitorSiteList List = new WebMonitorSiteList();
+			List.Load(true);
+			ConfigViewer Viewer = new ConfigViewer(List);
+			Viewer.Show();
+			Application.DoEvents();
+
+			TextBox MailServer = (TextBox) Field(Viewer, "txtMailServer");
+			MailServer.Text = "smtp.example.test";
+			TextBox Recipients = (TextBox) Field(Viewer, "txtRecipients");
+			Recipients.Text = "a@example.test";
+			foreach (Binding Binding in MailServer.DataBindings) Binding.WriteValue();
+			foreach (Binding Binding in Recipients.DataBindings) Binding.WriteValue();
+			Assert.Equal("smtp.example.test", List.Config.MailServer);
+
+			Click(Viewer, "cmdSitesEmailUpdate");
+			Assert.Equal("a@example.test", List.Sites[0].EmailAddress);
+			Click(Viewer, "cmdOk");
+
+			WebMonitorSiteList Loaded = new WebMonitorSiteList();
+			Loaded.Load(false);
+			Assert.Equal("smtp.example.test", Loaded.Config.MailServer);
+			Assert.Equal(WebMonitorAutoLaunchMode.None, Loaded.Config.LaunchOnStartup);
+			Assert.Equal("a@example.test", Loaded.Sites[0].EmailAddress);
+		}
+
+		[Fact]
+		public void SiteEditorAddsEditsAndCancels()
+		{
+			WebMonitorMain Main = StartMain("One");
+			TreeView Tree = (TreeView) Field(Main, "oSiteView");
+
+			SiteViewer Cancelled = new SiteViewer(null, Main.SiteList, null);
+			Cancelled.Show();
+			Click(Cancelled, "cmdCancel");
+			Assert.Null(Cancelled.oSelectedSite);
+			Assert.Equal(1, Main.SiteList.Count);
+
+			SiteViewer NewSite = new SiteViewer(null, Main.SiteList, null);
+			NewSite.Show();
+			Application.DoEvents();
+			((TextBox) NewSite.Controls["txtSiteName"]).Text = "Added";
+			((TextBox) NewSite.Controls["txtFrequency"]).Text = "120";
+			Click(NewSite, "cmdSave");
+			Assert.Equal("Added", NewSite.oSelectedSite.SiteName);
+			Assert.Equal(120, NewSite.oSelectedSite.Frequency);
+			Assert.Equal(2, Main.SiteList.Count);
+
+			WebMonitorSite First = Main.SiteList.Sites[0];
+			SiteViewer Edit = new SiteViewer(First, Main.SiteList, Main);
+			Edit.Show();
+			Application.DoEvents();
+			((TextBox) Edit.Controls["txtSiteName"]).Text = "Renamed";
+			((TextBox) Edit.Controls["txtUrl"]).Text = "http://127.0.0.1/new";
+			Click(Edit, "cmdSave");
+			Assert.Equal("http://127.0.0.1/new", First.Url);
+			Assert.Equal("Renamed", Tree.Nodes[0].Text);
+
+			WebMonitorSiteList Loaded = new WebMonitorSiteList();
+			Loaded.Load(false);
+			Assert.Equal("Renamed", Loaded.Sites[0].SiteName);
+			Assert.Equal("Added", Loaded.Sites[1].SiteName);
+			CloseMain(Main);
+		}
+	}
+}

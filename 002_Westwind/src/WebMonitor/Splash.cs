@@ -38,7 +38,7 @@ namespace Westwind.WebMonitor
 			lblName.SetBounds(10, 15, 340, 30);
 
 			Label lblVersion = new Label();
-			lblVersion.Text = "Version " + Application.ProductVersion;
+			lblVersion.Text = "Version " + typeof(Splash).Assembly.GetName().Version.ToString(2);
 			lblVersion.SetBounds(10, 50, 340, 20);
 			Controls.Add(lblName);
 			Controls.Add(lblVersion);

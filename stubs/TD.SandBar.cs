@@ -97,8 +97,10 @@ namespace TD.SandBar
 			if (!bBeginGroup || Bar == null || (Separator != null && Separator.Owner == Bar))
 				return;
 
+			// While the item is being added it is not in the list yet and goes in after the separator.
+			int Index = Bar.Items.IndexOf(this);
 			Separator = new ToolStripSeparator();
-			Bar.Items.Insert(Bar.Items.IndexOf(this), Separator);
+			Bar.Items.Insert(Index < 0 ? Bar.Items.Count : Index, Separator);
 		}
 
 		protected override void OnOwnerChanged(EventArgs e)

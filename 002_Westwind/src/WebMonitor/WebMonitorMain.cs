@@ -802,6 +802,7 @@ namespace Westwind.WebMonitor
 		}
 
 		bool bWindowsShuttingDown = false;
+		bool bShutDown = false;
 
 		protected override void WndProc(ref Message m)
 		{
@@ -820,6 +821,10 @@ namespace Westwind.WebMonitor
 		/// </summary>
 		public void ShutDown()
 		{
+			// Mono's Application.Exit raises Closing on this form again, which calls back here.
+			if (bShutDown)
+				return;
+			bShutDown = true;
 			Hide();
 
 			if (Addins != null)

@@ -1,0 +1,186 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Westwind.WebMonitor;
+using Westwind.WebMonitor.Components;
+using Westwind.wwHelp;
+using Westwind.wwReflection;
+using Xunit;
+
+namespace WebMonitor.Tests
+{
+	/// <summary>
+	/// Loaded from addins/: records every call it gets in addin-calls.txt.
+	/// </summary>
+	[WebMonitorAddin("Recording add-in")]
+	public class RecordingAddin : WebMonitorAddinBase
+	{
+		private static void Record(string Call)
+		{
+			File.AppendAllText("addin-calls.txt", Call + "\n");
+		}
+
+		public override void OnInit(WebMonitorSiteList SiteList)
+		{
+			AddinEventType = AddinEventTypes.MessageEvents | AddinEventTypes.SiteHttpRequest | AddinEventTypes.SiteLogDetail;
+			Record("OnInit " + SiteList.Sites[0].SiteName);
+		}
+
+		public override bool Activate(WebMonitorMain IDEForm)
+		{
+			Record("Activate " + IDEForm.SiteList.Count);
+			return true;
+		}
+
+		public override void OnMessage(WebMonitorSite Site, string Message, EventMessageId MsgId) { Record("OnMessage " + MsgId); }
+		public override bool OnHttpRequest(WebMonitorSite Site) { Record("OnHttpRequest " + Site.SiteName); return true; }
+		public override bool OnSendEmail(WebMonitorSite Site) { Record("OnSendEmail"); return true; }
+		public override bool OnLogError(WebMonitorSite Site) { Record("OnLogError"); return true; }
+		public override bool OnLogDetail(WebMonitorSite Site) { Record("OnLogDetail"); return true; }
+	}
+
+	/// <summary>
+	/// Stands for the editor form object the help program hands to its add-ins.
+	/// </summary>
+	public class EditorForm : MarshalByRefObject
+	{
+		public string Caption { get; set; }
+	}
+
+	public class HelpAddin
+	{
+		public bool Run(wwHelpForm Form)
+		{
+			Form.Caption = Form.Caption + " seen";
+			return Form.Caption.EndsWith("seen");
+		}
+
+		public bool Fail(wwHelpForm Form)
+		{
+			throw new InvalidOperationException("broken");
+		}
+	}
+
+	public class AddinTests : InTempFolder
+	{
+		private readonly TestWebServer Server = new TestWebServer();
+
+		public AddinTests()
+		{
+			Directory.CreateDirectory("addins");
+			File.Copy(typeof(RecordingAddin).Assembly.Location, Path.Combine("addins", "RecordingAddin.dll"));
+		}
+
+		public override void Dispose()
+		{
+			Server.Dispose();
+			base.Dispose();
+		}
+
+		private WebMonitorSiteList SaveList(string MailServer)
+		{
+			WebMonitorSiteList List = new WebMonitorSiteList();
+			List.Load(true);
+			List.Config.MailServer = MailServer;
+			List.Sites[0].SiteName = "Watched";
+			List.Sites[0].Url = Server.Url;
+			List.Sites[0].SearchFor = "missing";
+			List.Sites[0].EmailFrom = "monitor@example.test";
+			List.Sites[0].EmailAddress = "ops@example.test";
+			List.Save();
+			return List;
+		}
+
+		private static string Calls()
+		{
+			return File.Exists("addin-calls.txt") ? File.ReadAllText("addin-calls.txt") : "";
+		}
+
+		[Fact]
+		public void LoaderWiresTheEventsOfTheFlagsSet()
+		{
+			using (TestMailServer Mail = new TestMailServer())
+			{
+				WebMonitorSiteList List = SaveList("127.0.0.1:" + Mail.Port);
+				WebMonitorAddins Addins = new WebMonitorAddins();
+				Assert.True(Addins.LoadAddIns(List, null));
+				Assert.Single(Addins);
+				Assert.Equal("Recording add-in", Addins[0].Description);
+
+				List.CheckSitesAsync();
+				WaitFor(() => Calls().Contains("OnLogDetail"));
+				List.StopThreads();
+				Addins.UnloadAddins();
+
+				string Recorded = Calls();
+				Assert.Contains("OnInit Watched", Recorded);
+				Assert.Contains("OnHttpRequest Watched", Recorded);
+				Assert.Contains("OnMessage WebMonitorFail", Recorded);
+				Assert.DoesNotContain("OnLogError", Recorded);
+				Assert.DoesNotContain("OnSendEmail", Recorded);
+				Assert.Single(Mail.Mails);
+			}
+		}
+
+		[Fact]
+		public void AddinsMenuActivatesReloadsAndUnloads()
+		{
+			SaveList("");
+			WebMonitorMain Main = new WebMonitorMain();
+			Main.Show();
+			Application.DoEvents();
+			Main.SiteList.StopThreads();
+
+			TD.SandBar.MenuButtonItem Menu = (TD.SandBar.MenuButtonItem) typeof(WebMonitorMain)
+				.GetField("mnuAddins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Main);
+			string Texts = "";
+			foreach (ToolStripItem Item in Menu.Items)
+				Texts += Item.Text + "|";
+			Assert.Equal("Recording add-in||Reload Addins|Unload Addins|", Texts);
+			Assert.Equal("Recording add-in", Menu.Items[0].Text);
+			Menu.Items[0].PerformClick();
+			Assert.Contains("Activate 1", Calls());
+
+			Menu.Items[2].PerformClick();
+			Assert.Single(Main.Addins);
+			Menu.Items[3].PerformClick();
+			Assert.Empty(Main.Addins);
+			Assert.False(Menu.Enabled);
+			Main.Hide();
+			Main.Dispose();
+		}
+
+		[Fact]
+		public void AddinExecutionRunsTheMethodAndReportsErrors()
+		{
+			AddinFactory Factory = new AddinFactory();
+			AddinExecution Execution = (AddinExecution) Factory.CreateAddin();
+			string File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebMonitor.Tests.dll");
+			EditorForm Editor = new EditorForm { Caption = "Topic" };
+
+			Assert.True(Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Run", Editor), Execution.ErrorMessage);
+			Assert.Equal("Topic seen", Editor.Caption);
+
+			Assert.False(Execution.Execute(File + ".none", "WebMonitor.Tests.HelpAddin", "Run", Editor));
+			Assert.True(Execution.Error);
+			Assert.False(Execution.Execute(File, "WebMonitor.Tests.NoSuchAddin", "Run", Editor));
+			Assert.Contains("NoSuchAddin", Execution.ErrorMessage);
+			Assert.False(Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Fail", Editor));
+			Assert.NotEqual("", Execution.ErrorMessage);
+
+			Factory.UnloadAddin();
+			Assert.Throws<AppDomainUnloadedException>(() => Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Run", Editor));
+		}
+
+		[Fact]
+		public void WrappersForwardThroughwwUtils()
+		{
+			EditorForm Editor = new EditorForm { Caption = "Before" };
+			wwHelpForm Form = new wwHelpForm(Editor);
+			Assert.Equal("Before", Form.Caption);
+			Form.Caption = "After";
+			Assert.Equal("After", Editor.Caption);
+			Assert.Throws<MissingMethodException>(() => Form.Activate());
+		}
+	}
+}

@@ -134,6 +134,14 @@ namespace WebMonitor.Tests
 		}
 
 		[Fact]
+		public void WebSitesWithoutIisAreNoneWithAnError()
+		{
+			VirtualDirectory Virtual = new VirtualDirectory();
+			Assert.Null(Virtual.GetWebSites());
+			Assert.Equal("Couldn't access root node", Virtual.ErrorMessage);
+		}
+
+		[Fact]
 		public void SiteEditorAddsEditsAndCancels()
 		{
 			WebMonitorMain Main = StartMain("One");

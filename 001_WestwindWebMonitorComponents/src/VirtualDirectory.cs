@@ -150,7 +150,9 @@ namespace Westwind.WebMonitor.Components
 			
 			try
 			{
+				// The entry binds lazily: RefreshCache opens the root here, where failure is caught.
 				Root = new DirectoryEntry(VdirRoot);
+				Root.RefreshCache();
 			}
 			catch 
 			{

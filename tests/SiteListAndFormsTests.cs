@@ -102,7 +102,10 @@ namespace WebMonitor.Tests
 			Assert.Equal("Two", Tree.Nodes[1].Text);
 			Assert.Equal(Main.SiteList.Sites[1].SiteId, Tree.Nodes[1].Tag);
 			Assert.False(Main.SiteList.lStopCheckSiteThread);
-			CloseMain(Main);
+
+			Main.Close();
+			Assert.True(Main.SiteList.lStopCheckSiteThread);
+			Assert.Null(Main.Addins);
 		}
 
 		[Fact]

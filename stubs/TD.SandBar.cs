@@ -153,6 +153,8 @@ namespace TD.SandBar
 
 		public void Show(Control Control, Point Position)
 		{
+			// Off the bar the item has no place for the menu to connect to.
+			DropDown.OwnerItem = null;
 			DropDown.Show(Control, Position);
 		}
 	}

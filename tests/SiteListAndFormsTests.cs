@@ -109,6 +109,25 @@ namespace WebMonitor.Tests
 		}
 
 		[Fact]
+		public void TreeContextMenuPopsUpAndExpandsAndCollapses()
+		{
+			WebMonitorMain Main = StartMain("One");
+			TreeView Tree = (TreeView) Field(Main, "oSiteView");
+			Main.UpdateSite(Main.SiteList.Sites[0], "down", EventMessageId.WebMonitorFail);
+			Assert.Equal("down", Tree.Nodes[0].Nodes[0].Text);
+
+			TD.SandBar.ContextMenuBarItem Menu = (TD.SandBar.ContextMenuBarItem) Field(Main, "oTreeContextMenu");
+			Menu.Show(Tree, new System.Drawing.Point(20, 20));
+			Application.DoEvents();
+			Assert.True(Menu.DropDown.Visible);
+			Menu.Items[3].PerformClick();
+			Assert.True(Tree.Nodes[0].IsExpanded);
+			Menu.Items[4].PerformClick();
+			Assert.False(Tree.Nodes[0].IsExpanded);
+			CloseMain(Main);
+		}
+
+		[Fact]
 		public void ConfigurationDialogBindsAndOkSaves()
 		{
 			WebMonitorSiteList List = new WebMonitorSiteList();

@@ -128,6 +128,49 @@ namespace WebMonitor.Tests
 		}
 
 		[Fact]
+		public void TrayWindowHidesOnCloseAndShutsDownFromItsMenu()
+		{
+			CloseMain(StartMain("One"));
+			WebMonitorMain Main = new WebMonitorMain(true);
+			Main.Show();
+			Application.DoEvents();
+			Main.Close();
+			Assert.False(Main.Visible);
+			Assert.False(Main.SiteList.lStopCheckSiteThread);
+
+			Click(Main, "menuNotifyClose");
+			Assert.True(Main.SiteList.lStopCheckSiteThread);
+		}
+
+		[Fact]
+		public void SplashClosesAfterItsTimeout()
+		{
+			Splash About = new Splash();
+			About.Timeout = 1;
+			About.Show();
+			WaitFor(() => !About.Visible);
+		}
+
+		[Fact]
+		public void LogViewerListsBothLogs()
+		{
+			WebMonitorSiteList List = new WebMonitorSiteList();
+			List.Load(true);
+			List.Sites[0].Url = "http://127.0.0.1:" + FreePort() + "/";
+			CheckOnce(List.Sites[0]);
+
+			LogViewer Viewer = new LogViewer(List);
+			Viewer.Show();
+			Application.DoEvents();
+			Assert.Single(((ListView) Field(Viewer, "lstErrorLog")).Items);
+			Click(Viewer, "btnRefreshDetailLog");
+			ListView Details = (ListView) Field(Viewer, "lstDetailLog");
+			Assert.Single(Details.Items);
+			Assert.NotEqual("", Details.Items[0].SubItems[3].Text);
+			Viewer.Dispose();
+		}
+
+		[Fact]
 		public void ConfigurationDialogBindsAndOkSaves()
 		{
 			WebMonitorSiteList List = new WebMonitorSiteList();

@@ -345,7 +345,7 @@ namespace Westwind.WebMonitor.Components
 				{
 					using (FileStream Log = new FileStream(FileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
 					{
-						if (Log.Length > 0 && MaxSize > 0 && Log.Length > MaxSize)
+						if (MaxSize > 0 && Log.Length > MaxSize)
 							Log.SetLength(0);
 
 						if (Log.Length < LogEnd.Length)

@@ -96,6 +96,11 @@ namespace WebMonitor.Tests
 			return File.Exists("addin-calls.txt") ? File.ReadAllText("addin-calls.txt") : "";
 		}
 
+		private static int HttpRequests()
+		{
+			return Calls().Split(new string[] { "OnHttpRequest" }, StringSplitOptions.None).Length - 1;
+		}
+
 		[Fact]
 		public void LoaderWiresTheEventsOfTheFlagsSet()
 		{
@@ -141,11 +146,21 @@ namespace WebMonitor.Tests
 			Menu.Items[0].PerformClick();
 			Assert.Contains("Activate 1", Calls());
 
+			WebMonitorSite Site = Main.SiteList.Sites[0];
+			string Messages = "";
+			Site.OnMessage += (Checked, Message, Id) => Messages += Id + " ";
+			int Requests = HttpRequests();
 			Menu.Items[2].PerformClick();
 			Assert.Single(Main.Addins);
+			CheckOnce(Site);
+			Assert.Equal(Requests + 1, HttpRequests());
+
 			Menu.Items[3].PerformClick();
 			Assert.Empty(Main.Addins);
 			Assert.False(Menu.Enabled);
+			CheckOnce(Site);
+			Assert.Equal(Requests + 1, HttpRequests());
+			Assert.DoesNotContain("WebMonitorOther", Messages);
 			Main.Hide();
 			Main.Dispose();
 		}

@@ -134,12 +134,18 @@ namespace WebMonitor.Tests
 			WebMonitorMain Main = new WebMonitorMain(true);
 			Main.Show();
 			Application.DoEvents();
+			WebMonitorSiteList List = Main.SiteList;
+			Click(Main, "menuNotifyShow");
+			Application.DoEvents();
+			Assert.True(Main.Visible);
+			Assert.Same(List, Main.SiteList);
 			Main.Close();
 			Assert.False(Main.Visible);
-			Assert.False(Main.SiteList.lStopCheckSiteThread);
+			Assert.False(List.lStopCheckSiteThread);
 
 			Click(Main, "menuNotifyClose");
-			Assert.True(Main.SiteList.lStopCheckSiteThread);
+			Assert.True(List.lStopCheckSiteThread);
+			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
 		}
 
 		[Fact]

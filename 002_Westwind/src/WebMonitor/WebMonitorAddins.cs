@@ -22,6 +22,7 @@ namespace Westwind.WebMonitor
         }
 
         private AppDomainObjectFactory Factory = null;
+        private WebMonitorSiteList SiteList = null;
         public string ErrorMessage = "";
 
   
@@ -46,6 +47,7 @@ namespace Westwind.WebMonitor
             ErrorMessage = "";
 
             this.Clear();
+            this.SiteList = SiteList;
 
             // Make sure we have a dir to start in
             if ( !Directory.Exists("addins") )
@@ -161,6 +163,18 @@ namespace Westwind.WebMonitor
         {
             foreach(WebMonitorAddin Item in this)
             {
+                // The site list outlives the domain, so the handlers that LoadAddIns wired to it
+                // and its sites are removed before their proxies become unusable.
+                IWebMonitorAddin Addin = Item.Addin;
+                SiteList.WebMonitorMessage -= new WebMonitorSiteList.delWebMonitorMessage(Addin.OnMessage);
+                foreach(WebMonitorSite Site in SiteList.Sites)
+                {
+                    Site.OnHttpRequest -= new WebMonitorSite.WebMonitorSiteEventHandler(Addin.OnHttpRequest);
+                    Site.OnSendEmail -= new WebMonitorSite.WebMonitorSiteEventHandler(Addin.OnSendEmail);
+                    Site.OnLogError -= new WebMonitorSite.WebMonitorSiteEventHandler(Addin.OnLogError);
+                    Site.OnLogDetail -= new WebMonitorSite.WebMonitorSiteEventHandler(Addin.OnLogDetail);
+                }
+
                 // Disposing must come before the domain is unloaded, because the proxies become
                 // unusable once it is gone.
                 Item.Addin.Dispose();

@@ -538,8 +538,16 @@ namespace Westwind.WebMonitor
 
 		#endregion
 
+		bool bLoaded = false;
+
 		void WebMonitorMain_Load(object sender, System.EventArgs e)
 		{
+			// Mono raises Load again when the ShowInTaskbar change in NotifyShowForm recreates
+			// the window; the site list, checks and add-ins are set up once per form.
+			if (bLoaded)
+				return;
+			bLoaded = true;
+
             oHeaderFont = new System.Drawing.Font("Tahoma",8, FontStyle.Bold);
 			oListFont = new System.Drawing.Font("Tahoma",8, FontStyle.Regular);
 			oInactiveFont = new System.Drawing.Font("Tahoma",8, FontStyle.Italic);
@@ -834,6 +842,9 @@ namespace Westwind.WebMonitor
 			}
 
 			SiteList.StopThreads();
+			// A tray icon left visible is removed by its finalizer after the message loop is
+			// gone, which throws under Mono.
+			oNotifyIcon.Visible = false;
 			Application.Exit();
 		}
 

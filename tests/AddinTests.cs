@@ -17,7 +17,9 @@ namespace WebMonitor.Tests
 	{
 		private static void Record(string Call)
 		{
-			File.AppendAllText("addin-calls.txt", Call + "\n");
+			// The test reads the file while checks write it: both sides share it for writing.
+			using (StreamWriter Writer = new StreamWriter(new FileStream("addin-calls.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite)))
+				Writer.Write(Call + "\n");
 		}
 
 		public override void OnInit(WebMonitorSiteList SiteList)
@@ -93,7 +95,10 @@ namespace WebMonitor.Tests
 
 		private static string Calls()
 		{
-			return File.Exists("addin-calls.txt") ? File.ReadAllText("addin-calls.txt") : "";
+			if (!File.Exists("addin-calls.txt"))
+				return "";
+			using (StreamReader Reader = new StreamReader(new FileStream("addin-calls.txt", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				return Reader.ReadToEnd();
 		}
 
 		private static int HttpRequests()

@@ -183,7 +183,8 @@ namespace WebMonitor.Tests
 
 			WebMonitorService Service = new WebMonitorService();
 			Service.StartSiteChecks();
-			WaitFor(() => File.Exists(Config.DetailLogFile));
+			// The log file is created empty and its entry written when it is closed.
+			WaitFor(() => File.Exists(Config.DetailLogFile) && new FileInfo(Config.DetailLogFile).Length > 0);
 			typeof(WebMonitorService).GetMethod("OnStop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(Service, null);
 

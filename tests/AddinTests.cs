@@ -93,6 +93,18 @@ namespace WebMonitor.Tests
 			return List;
 		}
 
+		/// <summary>
+		/// Writes addins/Broken.dll, whose class derives from one in a library outside the folders
+		/// that the loader looks in.
+		/// </summary>
+		private static void AddBrokenAddin()
+		{
+			Microsoft.CSharp.CSharpCodeProvider Compiler = new Microsoft.CSharp.CSharpCodeProvider();
+			Compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new string[0], "Base.dll"), "public class Base {}");
+			Compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new string[] { "Base.dll" }, Path.Combine("addins", "Broken.dll")),
+				"public class Broken : Base {}");
+		}
+
 		private static string Calls()
 		{
 			if (!File.Exists("addin-calls.txt"))
@@ -101,9 +113,9 @@ namespace WebMonitor.Tests
 				return Reader.ReadToEnd();
 		}
 
-		private static int HttpRequests()
+		private static int Count(string Call)
 		{
-			return Calls().Split(new string[] { "OnHttpRequest" }, StringSplitOptions.None).Length - 1;
+			return Calls().Split(new string[] { Call }, StringSplitOptions.None).Length - 1;
 		}
 
 		[Fact]
@@ -129,7 +141,21 @@ namespace WebMonitor.Tests
 				Assert.DoesNotContain("OnLogError", Recorded);
 				Assert.DoesNotContain("OnSendEmail", Recorded);
 				Assert.Single(Mail.Mails);
+
+				AddBrokenAddin();
+				Assert.False(Addins.LoadAddIns(List, null));
+				Assert.Single(Addins);
+				Assert.NotEqual("", Addins.ErrorMessage);
+				Addins.UnloadAddins();
 			}
+		}
+
+		private static string MenuTexts(TD.SandBar.MenuButtonItem Menu)
+		{
+			string Texts = "";
+			foreach (ToolStripItem Item in Menu.Items)
+				Texts += Item.Text + "|";
+			return Texts;
 		}
 
 		[Fact]
@@ -143,10 +169,7 @@ namespace WebMonitor.Tests
 
 			TD.SandBar.MenuButtonItem Menu = (TD.SandBar.MenuButtonItem) typeof(WebMonitorMain)
 				.GetField("mnuAddins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Main);
-			string Texts = "";
-			foreach (ToolStripItem Item in Menu.Items)
-				Texts += Item.Text + "|";
-			Assert.Equal("Recording add-in||Reload Addins|Unload Addins|", Texts);
+			Assert.Equal("Recording add-in||Reload Addins|Unload Addins|", MenuTexts(Menu));
 			Assert.Equal("Recording add-in", Menu.Items[0].Text);
 			Menu.Items[0].PerformClick();
 			Assert.Contains("Activate 1", Calls());
@@ -154,17 +177,22 @@ namespace WebMonitor.Tests
 			WebMonitorSite Site = Main.SiteList.Sites[0];
 			string Messages = "";
 			Site.OnMessage += (Checked, Message, Id) => Messages += Id + " ";
-			int Requests = HttpRequests();
-			Menu.Items[2].PerformClick();
-			Assert.Single(Main.Addins);
+			int Requests = Count("OnHttpRequest");
+			File.Copy(typeof(RecordingAddin).Assembly.Location, Path.Combine("addins", "Second.dll"));
+			AddBrokenAddin();
+			Assert.NotEqual("", AnswerMessageBoxes(() => Menu.Items[2].PerformClick()));
+			Assert.Equal(2, Main.Addins.Count);
+			Assert.Equal("Recording add-in|Recording add-in||Reload Addins|Unload Addins|", MenuTexts(Menu));
+			Menu.Items[1].PerformClick();
+			Assert.Equal(2, Count("Activate 1"));
 			CheckOnce(Site);
-			Assert.Equal(Requests + 1, HttpRequests());
+			Assert.Equal(Requests + 2, Count("OnHttpRequest"));
 
-			Menu.Items[3].PerformClick();
+			Menu.Items[4].PerformClick();
 			Assert.Empty(Main.Addins);
 			Assert.False(Menu.Enabled);
 			CheckOnce(Site);
-			Assert.Equal(Requests + 1, HttpRequests());
+			Assert.Equal(Requests + 2, Count("OnHttpRequest"));
 			Assert.DoesNotContain("WebMonitorOther", Messages);
 			Main.Hide();
 			Main.Dispose();

@@ -102,6 +102,9 @@ namespace WebMonitor.Tests
 			Assert.Equal("Two", Tree.Nodes[1].Text);
 			Assert.Equal(Main.SiteList.Sites[1].SiteId, Tree.Nodes[1].Tag);
 			Assert.False(Main.SiteList.lStopCheckSiteThread);
+			Main.RemoveSiteNode(Main.SiteList.Sites[0].SiteId);
+			Assert.Equal("Two", Tree.Nodes[0].Text);
+			Assert.Equal(1, Main.SiteList.Count);
 
 			Main.Close();
 			Assert.True(Main.SiteList.lStopCheckSiteThread);
@@ -111,15 +114,22 @@ namespace WebMonitor.Tests
 		[Fact]
 		public void TreeContextMenuPopsUpAndExpandsAndCollapses()
 		{
-			WebMonitorMain Main = StartMain("One");
+			WebMonitorMain Main = StartMain("One", "Two");
 			TreeView Tree = (TreeView) Field(Main, "oSiteView");
 			Main.UpdateSite(Main.SiteList.Sites[0], "down", EventMessageId.WebMonitorFail);
 			Assert.Equal("down", Tree.Nodes[0].Nodes[0].Text);
+			Main.UpdateSite(Main.SiteList.Sites[0], "up", EventMessageId.WebMonitorPass);
+			Assert.Equal("up", Tree.Nodes[0].Nodes[0].Text);
+			Assert.Equal("down", Tree.Nodes[0].Nodes[1].Text);
 
-			TD.SandBar.ContextMenuBarItem Menu = (TD.SandBar.ContextMenuBarItem) Field(Main, "oTreeContextMenu");
-			Menu.Show(Tree, new System.Drawing.Point(20, 20));
+			Tree.SelectedNode = Tree.Nodes[0];
+			System.Drawing.Rectangle Bounds = Tree.Nodes[1].Bounds;
+			typeof(WebMonitorMain).GetMethod("oSiteView_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(Main, new object[] { Tree, new MouseEventArgs(MouseButtons.Right, 1, Bounds.X + 2, Bounds.Y + 2, 0) });
 			Application.DoEvents();
+			TD.SandBar.ContextMenuBarItem Menu = (TD.SandBar.ContextMenuBarItem) Field(Main, "oTreeContextMenu");
 			Assert.True(Menu.DropDown.Visible);
+			Assert.Same(Tree.Nodes[1], Tree.SelectedNode);
 			Menu.Items[3].PerformClick();
 			Assert.True(Tree.Nodes[0].IsExpanded);
 			Menu.Items[4].PerformClick();
@@ -145,6 +155,23 @@ namespace WebMonitor.Tests
 
 			Click(Main, "menuNotifyClose");
 			Assert.True(List.lStopCheckSiteThread);
+			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
+		}
+
+		[Fact]
+		public void TrayWindowShutsDownOnExitAndOnASiteFileThatFailsToLoad()
+		{
+			CloseMain(StartMain("One"));
+			WebMonitorMain Main = new WebMonitorMain(true);
+			Main.Show();
+			Application.DoEvents();
+			((TD.SandBar.MenuButtonItem) Field(Main, "mnuExit")).PerformClick();
+			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
+
+			File.WriteAllText(Main.SiteList.FileName, "<WebMonitor><Sites>");
+			Main = new WebMonitorMain(true);
+			Assert.Equal("Couldn't load site configuration\n", AnswerMessageBoxes(() => Main.Show()));
+			Assert.Null(Main.Addins);
 			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
 		}
 
@@ -202,6 +229,15 @@ namespace WebMonitor.Tests
 			Assert.Equal("smtp.example.test", Loaded.Config.MailServer);
 			Assert.Equal(WebMonitorAutoLaunchMode.None, Loaded.Config.LaunchOnStartup);
 			Assert.Equal("a@example.test", Loaded.Sites[0].EmailAddress);
+
+			// The Run key is missing here, as it is out of reach for a user without the rights.
+			Viewer = new ConfigViewer(Loaded);
+			Viewer.Show();
+			Application.DoEvents();
+			((RadioButton) Field(Viewer, "radLaunchTaskbar")).Checked = true;
+			Assert.Contains("couldn't be set", AnswerMessageBoxes(() => Click(Viewer, "cmdOk")));
+			Loaded.Load(false);
+			Assert.Equal(WebMonitorAutoLaunchMode.None, Loaded.Config.LaunchOnStartup);
 		}
 
 		[Fact]

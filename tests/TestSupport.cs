@@ -52,6 +52,29 @@ namespace WebMonitor.Tests
 		}
 
 		/// <summary>
+		/// Runs Act, closing each message box it shows; gives the boxes' texts, one a line.
+		/// </summary>
+		public static string AnswerMessageBoxes(Action Act)
+		{
+			string Texts = "";
+			System.Windows.Forms.Timer Timer = new System.Windows.Forms.Timer { Interval = 50 };
+			Timer.Tick += delegate
+			{
+				foreach (System.Windows.Forms.Form Open in System.Windows.Forms.Application.OpenForms)
+					if (Open.GetType().Name == "MessageBoxForm")
+					{
+						Texts += Open.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Open) + "\n";
+						Open.Close();
+						break;
+					}
+			};
+			Timer.Start();
+			Act();
+			Timer.Dispose();
+			return Texts;
+		}
+
+		/// <summary>
 		/// Checks the site once and waits until the check has finished.
 		/// </summary>
 		public static void CheckOnce(WebMonitorSite Site)

@@ -421,6 +421,9 @@ namespace Westwind.WebMonitor.Components
 		public void StopThreads()
 		{
 			lStopCheckSiteThread = true;
+			// A list whose file failed to load has no site array.
+			if (Sites == null)
+				return;
 			for(int lnx=0; lnx < Sites.Length; lnx++)	
 				if (Sites[lnx] != null )
 					Sites[lnx].StopThread();

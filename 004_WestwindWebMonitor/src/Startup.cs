@@ -68,6 +68,9 @@ namespace Westwind.WebMonitor
 			// NotifyHideForm can hide it.
 			WebMonitorMain.Top = 2000;
 			WebMonitorMain.Show();
+			// A site list that fails to load shuts the program down while the form loads.
+			if (WebMonitorMain.IsDisposed)
+				return;
 			WebMonitorMain.NotifyHideForm();
 
 			// Reset the window
@@ -83,6 +86,9 @@ namespace Westwind.WebMonitor
 		static void RunDesktop() 
 		{
 			WebMonitorMain WebMonitorMain = new WebMonitorMain();
+			// A site list that fails to load shuts the program down while the form loads.
+			if (WebMonitorMain.IsDisposed)
+				return;
 			WebMonitorMain.Show();
 			WebMonitorMain.Activate();
 			Application.Run();

@@ -619,11 +619,13 @@ namespace Westwind.WebMonitor
 			else if (radLaunchService.Checked)
 				Mode = Westwind.WebMonitor.Components.WebMonitorAutoLaunchMode.Service;
 
-			// The mode is stored in Config before the registry and service step runs, and the bool
-			// result of SetLaunchOnStartup is ignored, so the saved setting can differ from what
-			// actually got installed.
-			Config.LaunchOnStartup = Mode;		
-			SetLaunchOnStartup( Mode );
+			// The mode is stored in Config only when the registry and service step succeeds, so the
+			// saved setting is what actually got installed; otherwise the user is told.
+			if (SetLaunchOnStartup( Mode ))
+				Config.LaunchOnStartup = Mode;		
+			else
+				MessageBox.Show("The launch mode couldn't be set, it stays as it was.", "Web Monitor",
+					MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
 
 			// Config belongs to SiteList, so this one Save persists both the edited settings and
 			// any per-site changes made by "Update all sites".
@@ -743,6 +745,8 @@ namespace Westwind.WebMonitor
 					}
 					catch{}
 				}
+				if (RegWebMonitor != null)
+					RegWebMonitor.Close();
 
 				// *** Handle installing the service if mode is requested
 				Westwind.WebMonitor.Components.WindowsServiceManager Service = 
@@ -753,7 +757,8 @@ namespace Westwind.WebMonitor
 					// This short-circuits, so installation is tried only when the service is
 					// missing. The message shows only when that install returns false.
 					if ( !Service.IsServiceInstalled("WebMonitorService") &&
-						!Service.InstallService( System.Environment.CurrentDirectory + @"\webmonitor.exe -service",
+						!Service.InstallService( "\"" + Westwind.WebMonitor.Components.wwUtils.GetAppStartPath(null) +
+							"\\webmonitor.exe\" -service",
 							"WebMonitorService",
 							"West Wind Web Monitor Service" 
  						))

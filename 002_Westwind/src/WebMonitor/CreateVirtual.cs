@@ -277,6 +277,7 @@ namespace Westwind.WebMonitor
  
 			// Fills the panel with a vertical gradient sized to the panel's height.
 			e.Graphics.FillRectangle(oBrush,0,0,this.Width,this.Height);
+			oBrush.Dispose();
 		}
 	}
 }

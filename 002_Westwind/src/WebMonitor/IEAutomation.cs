@@ -134,10 +134,11 @@ namespace Westwind.WebMonitor
 		{
 			if (IE != null )
 			{
-				// Hiding may fail if the window is already closed; release still happens.
-				try	{ Visible = false; } 
+				// Hiding may fail if the window is already closed; release still happens. Both act on
+				// IE itself, as Application would start a new browser for a closed one.
+				try	{ wwUtils.SetProperty(IE,"Visible",false); } 
 				catch {}
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(this.Application);
+				System.Runtime.InteropServices.Marshal.ReleaseComObject(IE);
                 IE = null;
 			}
 		}

@@ -64,11 +64,13 @@ namespace Westwind.WebMonitor
             // *** Go through the dlls and run through each .NET Assembly
             foreach (string File in Files)
             {
+                Type[] Types;
                 try
                 {
                     // The assembly is loaded here only to inspect its types and attributes. A file
-                    // that fails to load is recorded and skipped.
+                    // that fails to load or whose types can't be loaded is recorded and skipped.
                     Assembly = Assembly.LoadFrom (File); 
+                    Types = Assembly.GetTypes();
                 }
                 catch(Exception e) 
                 { 
@@ -76,7 +78,6 @@ namespace Westwind.WebMonitor
                     continue;
                 }
 
-                Type[] Types = Assembly.GetTypes();
                 foreach(Type AssemblyType in Types)
                 {
                     // Inherit is false, so a derived class needs its own attribute. Only the first

@@ -559,6 +559,8 @@ namespace Westwind.WebMonitor
 
 			// *** Make sure the form gets updated and drawn right away
 			SiteListLoad();
+			if (bShutDown)
+				return;
 			UpdateStatusBar();
 			// DoEvents lets the form paint before add-ins are loaded.
 			Application.DoEvents();
@@ -612,11 +614,12 @@ namespace Westwind.WebMonitor
 		public void SiteListLoad()
 		{
 			SiteList = new Westwind.WebMonitor.Components.WebMonitorSiteList();
-			// On load failure the form closes and returns before the message handler is attached
-			// or checks start.
+			// On load failure the program shuts down, in tray mode too, before the message handler
+			// is attached or checks start; the Load handler then stops.
 			if (!SiteList.Load(true))
 			{
                 MessageBox.Show("Couldn't load site configuration");
+				bNotifyIcon = false;
 				Close();
 				return;
 			}
@@ -721,12 +724,15 @@ namespace Westwind.WebMonitor
 					Node.ImageIndex=Image;
 					Node.SelectedImageIndex=Image;
 
-					// Pass and warning reuse one child node, overwriting its text, so repeated
-					// passes don't grow the list.
+					// Pass and warning reuse the newest child node, overwriting its text, so repeated
+					// passes don't grow the list; after a failure or other entry they go in as a new
+					// child above it.
 					if (lnId == EventMessageId.WebMonitorPass || lnId == EventMessageId.WebMonitorWarn)
 					{
-						if (Node.Nodes.Count == 0)
-							Node.Nodes.Add(new TreeNode(lcStatusText));
+						if (Node.Nodes.Count == 0 || Node.Nodes[0].NodeFont == oListFont)
+							Node.Nodes.Insert(0,new TreeNode(lcStatusText));
+						if (Node.Nodes.Count > 4) 
+							Node.Nodes.RemoveAt(4);
 
 						Node.Nodes[0].Text=lcStatusText;
 						Node.Nodes[0].ImageIndex=Image;
@@ -861,6 +867,10 @@ namespace Westwind.WebMonitor
 		
 		private void oSiteView_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			// A right click selects the node under the mouse, so the context menu acts on it.
+			if ( e.Button == MouseButtons.Right && oSiteView.GetNodeAt(e.X,e.Y) != null )
+				oSiteView.SelectedNode = oSiteView.GetNodeAt(e.X,e.Y);
+
 			TreeNode Node = oSiteView.SelectedNode ;
 			if (Node == null)
 				return;
@@ -959,8 +969,8 @@ namespace Westwind.WebMonitor
 		{
 			if (oStatusbar.Panels.Count > 0)
 			{
-				// The count includes null entries in the site array, which LoadSiteView skips.
-				oStatusbar.Panels[0].Text= " " + SiteList.Sites.Length.ToString() + " sites monitored";
+				// The count is of the site nodes, as LoadSiteView skips null entries in the site array.
+				oStatusbar.Panels[0].Text= " " + oSiteView.Nodes.Count.ToString() + " sites monitored";
 				oStatusbar.Panels[1].Text= " Log File: " + SiteList.Config.LogFile;
 
 				// The text reflects the site list's stop flag, which StopThreads sets.
@@ -1055,11 +1065,22 @@ namespace Westwind.WebMonitor
 					// *** Handle Addin commands
 					if (CtrlName == "Addin_Reload")
 					{
-						// Reload rebuilds the add-in collection, but the menu items built in
-						// WebMonitorMain_Load keep their old position tags and are not rebuilt
-						// here.
+						// Reload rebuilds the add-in collection and the add-in items at the top of
+						// the menu, so their position tags match the new collection.
+						int OldCount = Addins.Count;
 						Addins.UnloadAddins();
-						Addins.LoadAddIns(SiteList,this);
+						if (!Addins.LoadAddIns(SiteList,this))
+							MessageBox.Show(Addins.ErrorMessage);
+
+						for (int x = 0; x < OldCount; x++)
+							this.mnuAddins.Items.RemoveAt(0);
+						for (int x = 0; x < Addins.Count; x++)
+						{
+							TD.SandBar.MenuButtonItem miAddin = new TD.SandBar.MenuButtonItem(Addins[x].Description);
+							miAddin.Tag = "Addin_" + x.ToString();
+							miAddin.Activate +=new System.EventHandler(this.ToolClickHandler);
+							this.mnuAddins.Items.Insert(x,miAddin);
+						}
 						return;
 					}
 					else if (CtrlName == "Addin_Unload")
@@ -1108,12 +1129,13 @@ namespace Westwind.WebMonitor
 								 MessageBoxIcon.Question) == DialogResult.No)
 				return;
 						
-			// Status children carry no Tag, so with a child selected the site id comes from its
-			// parent node.
+			// Status children carry no Tag, so with a child selected the site id and the node to
+			// remove come from its parent node.
 			string lcSiteId = (string) Node.Tag;
 			if(lcSiteId == null) 
 			{
-				lcSiteId = (string) Node.Parent.Tag;
+				Node = Node.Parent;
+				lcSiteId = (string) Node.Tag;
 				if (lcSiteId == null) 
 					return;
 			}
@@ -1126,8 +1148,7 @@ namespace Westwind.WebMonitor
 			SiteList.StopThreads();
 			SiteList.CheckSitesAsync();
 			
-			// The selected node is removed last; when a status child was selected, only that child
-			// leaves the tree while its site is removed from the list.
+			// The site's node is removed last.
 			Node.Remove();
 		}
 
@@ -1138,9 +1159,13 @@ namespace Westwind.WebMonitor
 
 			foreach(TreeNode tNode in oSiteView.Nodes)
 			{
-				// Removing a node during this foreach changes the collection being enumerated.
+				// Site ids are unique, so the loop ends at the removed node and doesn't go on over
+				// the changed collection.
 				if ((string) tNode.Tag == Id)					
+				{
 					tNode.Remove();
+					break;
+				}
 			}
 			
 			SiteList.Remove(Id);
@@ -1168,6 +1193,9 @@ namespace Westwind.WebMonitor
 			else if (lcText == "Exit" || lcText == "E&xit")
 			{
 				SiteList.StopThreads();
+				// Exit ends the program in tray mode too: with the tray flag cleared, Closing shuts
+				// down rather than hide the form.
+				bNotifyIcon = false;
 				Close();
 			}
 

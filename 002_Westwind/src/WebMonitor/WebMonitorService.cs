@@ -66,7 +66,9 @@ namespace Westwind.WebMonitor
             {
                 this.SiteList = new WebMonitorSiteList();
             }
-            SiteList.Load(false);
+            // A site list that fails to load leaves no sites to check.
+            if (!SiteList.Load(false))
+                return;
 
             // *** Start the Async operation
             // *** needs to run in own thread!

@@ -49,6 +49,19 @@ namespace WebMonitor.Tests
 		public string Caption { get; set; }
 	}
 
+	/// <summary>
+	/// Stands for the help program's automation object.
+	/// </summary>
+	public class HelpServer
+	{
+		public string Title { get; set; }
+		public string SavedAs = "";
+
+		public object GetProperty(string Property, string Default) { return GetType().GetProperty(Property).GetValue(this); }
+		public void SetProperty(string Property, object Value) { GetType().GetProperty(Property).SetValue(this, Value); }
+		public bool SaveTableAs(string Filename) { SavedAs = Filename; return true; }
+	}
+
 	public class HelpAddin
 	{
 		public bool Run(wwHelpForm Form)
@@ -216,8 +229,13 @@ namespace WebMonitor.Tests
 			Assert.False(Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Fail", Editor));
 			Assert.NotEqual("", Execution.ErrorMessage);
 
+			AddinExecution Second = (AddinExecution) Factory.CreateAddin();
+			Assert.ThrowsAny<SystemException>(() => Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Run", Editor));
+			Assert.False(Second.Execute(File, "WebMonitor.Tests.NoSuchAddin", "Run", Editor));
+			Assert.True(Second.Error);
+
 			Factory.UnloadAddin();
-			Assert.Throws<AppDomainUnloadedException>(() => Execution.Execute(File, "WebMonitor.Tests.HelpAddin", "Run", Editor));
+			Assert.Throws<AppDomainUnloadedException>(() => Second.Execute(File, "WebMonitor.Tests.HelpAddin", "Run", Editor));
 		}
 
 		[Fact]
@@ -229,6 +247,15 @@ namespace WebMonitor.Tests
 			Form.Caption = "After";
 			Assert.Equal("After", Editor.Caption);
 			Assert.Throws<MissingMethodException>(() => Form.Activate());
+			Assert.Equal("After", new wwHelpTopic(Editor)["Caption"]);
+
+			HelpServer Server = new HelpServer { Title = "Guide" };
+			wwHelp Help = new wwHelp(Server);
+			Assert.Equal("Guide", Help.GetProperty("Title"));
+			Help.SetProperty("Title", "Manual");
+			Assert.Equal("Manual", Server.Title);
+			Assert.True(Help.SaveTableAs("topics.dbf"));
+			Assert.Equal("topics.dbf", Server.SavedAs);
 		}
 	}
 }

@@ -187,12 +187,9 @@ namespace Westwind.wwHelp
             return (bool) wwUtils.CallMethodCom(m_Inst,"IsTopic",Pk);
         }
 
-        /// <summary>
-        /// The Filename parameter is never passed on; the COM call only receives false.
-        /// </summary>
         public bool SaveTableAs(string Filename)
         {
-            return (bool) wwUtils.CallMethodCom(m_Inst,"SaveTableAs",new object[1] {false});
+            return (bool) wwUtils.CallMethodCom(m_Inst,"SaveTableAs",new object[1] {Filename});
         }
 
         public bool Open(string Filename,bool Reopen, bool Silent)
@@ -304,9 +301,8 @@ namespace Westwind.wwHelp
         /// </summary>
         public object GetProperty(string Property)
         {
-            // The COM result is cast to bool, so this method only works for values the COM side
-            // returns as bool.
-            bool Result = (bool) wwUtils.CallMethodCom(m_Inst,"GetProperty",new object[2] {Property, String.Empty});
+            // The COM result is returned as it comes, whatever its type.
+            object Result = wwUtils.CallMethodCom(m_Inst,"GetProperty",new object[2] {Property, String.Empty});
 
             return Result;
         }
@@ -317,14 +313,10 @@ namespace Westwind.wwHelp
         /// </summary>
         public void SetProperty(string Property, object Value)
         {
-            // This calls GetProperty and not a setter, passing the property name twice, then the
-            // value and two empty strings.
-            wwUtils.CallMethodCom(m_Inst,"GetProperty",new object[5] { 
+            // The COM setter gets the property name and the value.
+            wwUtils.CallMethodCom(m_Inst,"SetProperty",new object[2] { 
                                               Property,
-                                              Property,
-                                              Value,
-                                              "",
-                                              ""
+                                              Value
                                           });
         }
 

@@ -21,8 +21,8 @@ namespace Westwind.wwHelp
 
 		public object this[string index]
 		{
-			get { return (object)wwUtils.GetPropertyCom(this,index); }
-			set { wwUtils.SetPropertyCom(this, index, value); }
+			get { return (object)wwUtils.GetPropertyCom(m_Inst,index); }
+			set { wwUtils.SetPropertyCom(m_Inst, index, value); }
 		}
 
         /// <summary>

@@ -44,6 +44,7 @@ namespace Westwind.wwReflection
             }
             catch (Exception e)
             {
+                this.Error = true;
                 ErrorMessage = e.Message;
                 return false;
             }

@@ -66,6 +66,9 @@ namespace Westwind.wwReflection
         /// <returns></returns>
         private bool CreateAppDomain(string lcAppDomain)
         {
+            // A domain left from an earlier CreateAddin is unloaded before it is replaced.
+            UnloadAddin();
+
             if (lcAppDomain == null)
                 lcAppDomain = "wwReflection" + Guid.NewGuid().ToString().GetHashCode().ToString("x");
 

@@ -52,6 +52,10 @@ namespace WebMonitor.Tests
 			Assert.False(List.Remove(Second.SiteId));
 			Assert.Equal(2, List.Count);
 			Assert.Same(Third, List[1]);
+			string FileName = List.FileName;
+			List.FileName = Path.Combine(Folder, "missing", "sites.xml");
+			Assert.False(List.Save());
+			List.FileName = FileName;
 			Assert.True(List.Save());
 
 			WebMonitorSiteList Loaded = new WebMonitorSiteList();

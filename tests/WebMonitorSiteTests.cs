@@ -73,6 +73,14 @@ namespace WebMonitor.Tests
 			Assert.Equal("Failure", Details.Rows[1]["Type"]);
 			Assert.Contains("Search text not found", (string) Details.Rows[1]["Message"]);
 			Assert.True((decimal) Details.Rows[0]["Secs"] >= 0);
+
+			// A log cut off while it is written keeps the entries before the cut, and is closed.
+			File.WriteAllText(Config.LogFile, File.ReadAllText(Config.LogFile).Replace("</log>", ""));
+			File.WriteAllText(Config.DetailLogFile, File.ReadAllText(Config.DetailLogFile).Replace("</log>", ""));
+			Assert.Equal(2, WebMonitorLogParser.ParseErrorLog(Config.LogFile).Rows.Count);
+			Assert.Equal(4, WebMonitorLogParser.ParseDetailLog(Config.DetailLogFile).Rows.Count);
+			File.AppendAllText(Config.LogFile, "</log>");
+			File.AppendAllText(Config.DetailLogFile, "</log>");
 		}
 
 		[Fact]

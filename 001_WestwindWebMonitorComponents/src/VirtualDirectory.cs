@@ -67,11 +67,13 @@ namespace Westwind.WebMonitor.Components
 			if (VDir == null)
 			{
 				SetError("Couldn't create virtual.");
+				root.Close();
 				return false;
 			}
 
 			// *** Save the root changes
 			root.CommitChanges();
+			root.Close();
 
 			// *** Save the Virtual Directory
 			VDir.CommitChanges();

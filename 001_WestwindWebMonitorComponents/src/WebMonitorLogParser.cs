@@ -10,7 +10,8 @@ namespace Westwind.WebMonitor.Components
 	{
         /// <summary>
         /// Reads event elements into rows. Returns null if the file is missing or can't be opened.
-        /// Parse errors inside the loop are skipped and the rows read so far are kept.
+        /// Parse errors inside the loop are skipped; a malformed document ends the reading, and
+        /// the rows read so far are kept.
         /// </summary>
         public static DataTable ParseErrorLog(string FileName) 
 		{
@@ -45,6 +46,8 @@ namespace Westwind.WebMonitor.Components
             // The row is created at an event start tag and filled by the child elements that
             // follow. It is added only at the closing event tag.
             DataRow row = null;            
+            try
+            {
             while (reader.Read()) 
 			{
 				try
@@ -124,10 +127,16 @@ namespace Westwind.WebMonitor.Components
 					Debug.Assert(false,"Error Parsing XML Error Log Document", e.Message + "\r\n\r\n" + e.StackTrace);
 				}
             }
-
-            // The reader and stream are closed only on this normal path.
-            reader.Close();
-            Fs.Close();		
+            }
+            catch (XmlException)
+            {
+                // A malformed or partly written log ends the reading; the rows read so far are kept.
+            }
+            finally
+            {
+                reader.Close();
+                Fs.Close();		
+            }
             return table;
         }
 
@@ -161,6 +170,8 @@ namespace Westwind.WebMonitor.Components
                 return null;
             }
             DataRow row = null;
+            try
+            {
             while (reader.Read()) 
 			{
 				try
@@ -225,9 +236,16 @@ namespace Westwind.WebMonitor.Components
 					Debug.Assert(false,"Error Parsing XML Detail Log Document",e.Message + "\r\n\r\n" + e.StackTrace);
 				}
             }
-
-            reader.Close();
-            Fs.Close();
+            }
+            catch (XmlException)
+            {
+                // A malformed or partly written log ends the reading; the rows read so far are kept.
+            }
+            finally
+            {
+                reader.Close();
+                Fs.Close();
+            }
             return table;
         }
 	}

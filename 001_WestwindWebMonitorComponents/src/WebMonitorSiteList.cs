@@ -84,6 +84,8 @@ namespace Westwind.WebMonitor.Components
 		public bool Save()
 		{
 			XmlTextWriter xtw=null;
+			// Reset so the result reflects only this save.
+			Error = false;
 
 			try
 			{	
@@ -377,9 +379,10 @@ namespace Westwind.WebMonitor.Components
 			Thread CheckThread = new Thread(TStart);
 			CheckThread.Name = "SiteListMaster";
 			CheckThread.Priority = ThreadPriority.BelowNormal;
-			CheckThread.Start();
-
+			// Cleared before the thread starts, and only here, so a StopThreads call that comes
+			// before the thread runs is not undone.
 			lStopCheckSiteThread = false;
+			CheckThread.Start();
 		}
 				
 		private void CheckSitesAsyncRun()	
@@ -395,7 +398,6 @@ namespace Westwind.WebMonitor.Components
 				}
 
 			int lnStatMemory = 0;
-			lStopCheckSiteThread = false;
 			// The trim runs on the first pass, while the counter is 0, and then on every 20th
 			// pass. With the 1000 ms sleep that is roughly every 20 seconds.
 			do  // Repat operation 1 per second
@@ -460,8 +462,11 @@ namespace Westwind.WebMonitor.Components
 			if (lStopCheckSiteThread)
                 return;
  			
-			if (WebMonitorMessageHandlers!=null)
-				WebMonitorMessageHandlers(Site, Message, Id);
+			// Read once, so a handler removed on another thread can't leave it null between the
+			// check and the call.
+			delWebMonitorMessage Handlers = WebMonitorMessageHandlers;
+			if (Handlers!=null)
+				Handlers(Site, Message, Id);
 		}        
 	}
 

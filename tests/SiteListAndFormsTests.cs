@@ -90,6 +90,23 @@ namespace WebMonitor.Tests
 			return Main;
 		}
 
+		/// <summary>
+		/// Starts the tray window on a saved list with one site.
+		/// </summary>
+		private WebMonitorMain StartTrayMain()
+		{
+			CloseMain(StartMain("One"));
+			WebMonitorMain Main = new WebMonitorMain(true);
+			Main.Show();
+			Application.DoEvents();
+			return Main;
+		}
+
+		private static bool TrayIconVisible(WebMonitorMain Main)
+		{
+			return ((NotifyIcon) Field(Main, "oNotifyIcon")).Visible;
+		}
+
 		private static void CloseMain(WebMonitorMain Main)
 		{
 			Main.SiteList.StopThreads();
@@ -144,10 +161,7 @@ namespace WebMonitor.Tests
 		[Fact]
 		public void TrayWindowHidesOnCloseAndShutsDownFromItsMenu()
 		{
-			CloseMain(StartMain("One"));
-			WebMonitorMain Main = new WebMonitorMain(true);
-			Main.Show();
-			Application.DoEvents();
+			WebMonitorMain Main = StartTrayMain();
 			WebMonitorSiteList List = Main.SiteList;
 			Click(Main, "menuNotifyShow");
 			Application.DoEvents();
@@ -159,24 +173,21 @@ namespace WebMonitor.Tests
 
 			Click(Main, "menuNotifyClose");
 			Assert.True(List.lStopCheckSiteThread);
-			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
+			Assert.False(TrayIconVisible(Main));
 		}
 
 		[Fact]
 		public void TrayWindowShutsDownOnExitAndOnASiteFileThatFailsToLoad()
 		{
-			CloseMain(StartMain("One"));
-			WebMonitorMain Main = new WebMonitorMain(true);
-			Main.Show();
-			Application.DoEvents();
+			WebMonitorMain Main = StartTrayMain();
 			((TD.SandBar.MenuButtonItem) Field(Main, "mnuExit")).PerformClick();
-			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
+			Assert.False(TrayIconVisible(Main));
 
 			File.WriteAllText(Main.SiteList.FileName, "<WebMonitor><Sites>");
 			Main = new WebMonitorMain(true);
 			Assert.Equal("Couldn't load site configuration\n", AnswerMessageBoxes(() => Main.Show()));
 			Assert.Null(Main.Addins);
-			Assert.False(((NotifyIcon) Field(Main, "oNotifyIcon")).Visible);
+			Assert.False(TrayIconVisible(Main));
 		}
 
 		[Fact]

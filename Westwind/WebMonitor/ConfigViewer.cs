@@ -39,7 +39,7 @@ namespace Westwind.WebMonitor
 		private System.Windows.Forms.RadioButton radNoLaunch;
 		private System.Windows.Forms.RadioButton radLaunchTaskbar;
 		private System.Windows.Forms.RadioButton radLaunchService;
-		private System.Windows.Forms.Button chkStartService;
+		private System.Windows.Forms.Button btnStartService;
 		private System.Windows.Forms.GroupBox groupBox3;
 		private Westwind.Windows.wwTextBox wwTextBox3;
 		private System.Windows.Forms.Label label10;
@@ -86,7 +86,7 @@ namespace Westwind.WebMonitor
 			this.txtDetailLogFileSize = new Westwind.Windows.wwTextBox();
 			this.radNoLaunch = new System.Windows.Forms.RadioButton();
 			this.grpAutoLaunch = new System.Windows.Forms.GroupBox();
-			this.chkStartService = new System.Windows.Forms.Button();
+			this.btnStartService = new System.Windows.Forms.Button();
 			this.radLaunchService = new System.Windows.Forms.RadioButton();
 			this.radLaunchTaskbar = new System.Windows.Forms.RadioButton();
 			this.groupBox3 = new System.Windows.Forms.GroupBox();
@@ -401,7 +401,7 @@ namespace Westwind.WebMonitor
 			// 
 			// grpAutoLaunch
 			// 
-			this.grpAutoLaunch.Controls.Add(this.chkStartService);
+			this.grpAutoLaunch.Controls.Add(this.btnStartService);
 			this.grpAutoLaunch.Controls.Add(this.radLaunchService);
 			this.grpAutoLaunch.Controls.Add(this.radLaunchTaskbar);
 			this.grpAutoLaunch.Controls.Add(this.radNoLaunch);
@@ -412,16 +412,16 @@ namespace Westwind.WebMonitor
 			this.grpAutoLaunch.TabStop = false;
 			this.grpAutoLaunch.Text = " Auto Launch when Windows starts ";
 			// 
-			// chkStartService
+			// btnStartService
 			// 
-			this.chkStartService.Enabled = false;
-			this.chkStartService.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.chkStartService.Location = new System.Drawing.Point(34, 71);
-			this.chkStartService.Name = "chkStartService";
-			this.chkStartService.Size = new System.Drawing.Size(80, 23);
-			this.chkStartService.TabIndex = 3;
-			this.chkStartService.Text = "Start Service";
-			this.chkStartService.Click += new System.EventHandler(this.chkStartService_Click);
+			this.btnStartService.Enabled = false;
+			this.btnStartService.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.btnStartService.Location = new System.Drawing.Point(34, 71);
+			this.btnStartService.Name = "btnStartService";
+			this.btnStartService.Size = new System.Drawing.Size(80, 23);
+			this.btnStartService.TabIndex = 3;
+			this.btnStartService.Text = "Start Service";
+			this.btnStartService.Click += new System.EventHandler(this.btnStartService_Click);
 			// 
 			// radLaunchService
 			// 
@@ -652,11 +652,11 @@ namespace Westwind.WebMonitor
 				// the dialog is reopened.
 				if (Service.IsServiceInstalled( "WebMonitorService" ))
 				{
-					this.chkStartService.Enabled = true;
+					this.btnStartService.Enabled = true;
 					if ( Service.IsServiceRunning( "WebMonitorService" ) )
-						this.chkStartService.Text = "Stop Service";
+						this.btnStartService.Text = "Stop Service";
 					else
-						chkStartService.Text = "Start Service";
+						btnStartService.Text = "Start Service";
 				}
 			}
 			else
@@ -668,7 +668,7 @@ namespace Westwind.WebMonitor
 			Westwind.Windows.wwDataControlHelper.FormBindData( this );
 		}
 
-		private void chkStartService_Click(object sender, System.EventArgs e)
+		private void btnStartService_Click(object sender, System.EventArgs e)
 		{
 			Westwind.WebMonitor.Components.WindowsServiceManager Service = 
 				    new Westwind.WebMonitor.Components.WindowsServiceManager();
@@ -676,7 +676,7 @@ namespace Westwind.WebMonitor
 			// The button caption is the only record of the service state. Any change to these
 			// literal captions must also be made in ConfigViewer_Load and below, or the toggle
 			// takes the wrong branch.
-			if ( this.chkStartService.Text == "Start Service")
+			if ( this.btnStartService.Text == "Start Service")
 			{
 				if ( !Service.StartService( "WebMonitorService" ) )
 				{
@@ -687,7 +687,7 @@ namespace Westwind.WebMonitor
 				{
 					System.Windows.Forms.MessageBox.Show("Service started." , "Web Monitor" ,
 						MessageBoxButtons.OK, MessageBoxIcon.Information );
-					this.chkStartService.Text = "Stop Service";
+					this.btnStartService.Text = "Stop Service";
 				}
 			}
 			else
@@ -701,7 +701,7 @@ namespace Westwind.WebMonitor
 				{
 					System.Windows.Forms.MessageBox.Show("Service stopped." , "Web Monitor" ,
 						MessageBoxButtons.OK, MessageBoxIcon.Information );
-					this.chkStartService.Text = "Start Service";
+					this.btnStartService.Text = "Start Service";
 				}
 			}
 		}
@@ -793,8 +793,8 @@ namespace Westwind.WebMonitor
 
 		private void btnCreateVirtual_Click(object sender, System.EventArgs e)
 		{
-			CreateVirtual age = new CreateVirtual();
-			age.Show();
+			CreateVirtual frmVirtual = new CreateVirtual();
+			frmVirtual.Show();
 		}
 
 		/// <summary>

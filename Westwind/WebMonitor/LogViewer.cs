@@ -591,7 +591,7 @@ namespace Westwind.WebMonitor
 			foreach(DataRowView drv in dvErrors)
 			{
 				DataRow dr = drv.Row;
-				string sTemp = ((DateTime) dr[colTime]).ToShortDateString() + " " + ((DateTime) dr[colTime]).ToShortTimeString().ToLower();
+				string lcTime = ((DateTime) dr[colTime]).ToShortDateString() + " " + ((DateTime) dr[colTime]).ToShortTimeString().ToLower();
 				
 				int nImage = 1;				
 				switch( (string) dr[colType] )
@@ -607,11 +607,11 @@ namespace Westwind.WebMonitor
 						break;
 				}
 
-				string sTemp2 = ( (string) dr[colMessage]).Replace("\r"," | ");
-				sTemp2 = sTemp2.Replace("\n","");
+				string lcMessage = ( (string) dr[colMessage]).Replace("\r"," | ");
+				lcMessage = lcMessage.Replace("\n","");
 
 				ListViewItem lvi = new ListViewItem( 
-					new string[] { " " + sTemp, (string) dr[colSite] , sTemp2 },				
+					new string[] { " " + lcTime, (string) dr[colSite] , lcMessage },				
 					nImage );
 				lvi.Tag = dr;
 				
@@ -740,7 +740,7 @@ HR { color:darkblue; height: 1px; border-width:1px;}
 			foreach(DataRowView drv in dvDetails)
 			{
 				DataRow dr = drv.Row;
-				string sTemp = ((DateTime) dr[colTime]).ToShortDateString() + " " + ((DateTime) dr[colTime]).ToShortTimeString().ToLower();
+				string lcTime = ((DateTime) dr[colTime]).ToShortDateString() + " " + ((DateTime) dr[colTime]).ToShortTimeString().ToLower();
 						
 				int nImage = -1;				
 				switch( (string) dr[colType] )
@@ -760,18 +760,18 @@ HR { color:darkblue; height: 1px; border-width:1px;}
 				}
 
 
-				string sTemp2 = ( (string) dr[colMessage]).Replace("\r"," | ");
+				string lcMessage = ( (string) dr[colMessage]).Replace("\r"," | ");
 
-				if (sTemp2.StartsWith(" | "))
-					sTemp2 = "";
+				if (lcMessage.StartsWith(" | "))
+					lcMessage = "";
 				else
-					sTemp2 = sTemp2.Replace("\n","");
+					lcMessage = lcMessage.Replace("\n","");
 
 				
 				ListViewItem lvi = new ListViewItem(
-					new string[] { sTemp, (string) dr[colSite], 
+					new string[] { lcTime, (string) dr[colSite], 
 									 ((decimal) dr[colSecs]).ToString("f3"),
-									 sTemp2 	},
+									 lcMessage 	},
 
 					nImage );
 				

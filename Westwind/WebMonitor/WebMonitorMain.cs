@@ -35,7 +35,7 @@ namespace Westwind.WebMonitor
 		private TD.SandBar.MenuButtonItem menuItem10;
 		private TD.SandBar.MenuButtonItem menuItem9;
 		private TD.SandBar.MenuButtonItem mnuExit;
-		private TD.SandBar.MenuBarItem mnuErrorLog;
+		private TD.SandBar.MenuBarItem mnuTools;
 		private TD.SandBar.MenuButtonItem menuItem25;
 		private TD.SandBar.MenuButtonItem menuItem6;
 		private TD.SandBar.MenuBarItem menuItem18;
@@ -114,7 +114,7 @@ namespace Westwind.WebMonitor
             this.menuItem10 = new TD.SandBar.MenuButtonItem();
             this.menuItem9 = new TD.SandBar.MenuButtonItem();
             this.mnuExit = new TD.SandBar.MenuButtonItem();
-            this.mnuErrorLog = new TD.SandBar.MenuBarItem();
+            this.mnuTools = new TD.SandBar.MenuBarItem();
             this.menuItem25 = new TD.SandBar.MenuButtonItem();
             this.mnuAddins = new TD.SandBar.MenuButtonItem();
             this.menuItem6 = new TD.SandBar.MenuButtonItem();
@@ -287,7 +287,7 @@ namespace Westwind.WebMonitor
             this.MainMenu.Guid = new System.Guid("98584a68-b8c5-43f0-ac73-1cf4b7938bf4");
             this.MainMenu.Items.AddRange(new TD.SandBar.ToolbarItemBase[] {
             this.menuItem1,
-            this.mnuErrorLog,
+            this.mnuTools,
             this.menuItem18,
             this.oTreeContextMenu});
             this.MainMenu.Location = new System.Drawing.Point(2, 0);
@@ -322,13 +322,13 @@ namespace Westwind.WebMonitor
             this.mnuExit.Text = "E&xit";
             this.mnuExit.Activate += new System.EventHandler(this.ToolClickHandler);
             // 
-            // mnuErrorLog
+            // mnuTools
             // 
-            this.mnuErrorLog.Items.AddRange(new TD.SandBar.ToolbarItemBase[] {
+            this.mnuTools.Items.AddRange(new TD.SandBar.ToolbarItemBase[] {
             this.menuItem25,
             this.mnuAddins,
             this.menuItem6});
-            this.mnuErrorLog.Text = "&Tools";
+            this.mnuTools.Text = "&Tools";
             // 
             // menuItem25
             // 

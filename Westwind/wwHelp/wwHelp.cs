@@ -18,14 +18,11 @@ namespace Westwind.wwHelp
         /// </summary>
         public static wwHelp CreateInstance()
         {
-            Type Pump;
-            
-            Pump = Type.GetTypeFromProgID("wwHelp.wwHelp");
+            Type ComType = Type.GetTypeFromProgID("wwHelp.wwHelp");
             
             try
             {
-                object objTopic = (object) Activator.CreateInstance(Pump);
-                return new wwHelp(objTopic);
+                return new wwHelp(Activator.CreateInstance(ComType));
             }
             catch  {}
 

@@ -24,14 +24,11 @@ namespace Westwind.wwHelp
         /// </summary>
         public static wwHelpForm CreateInstance()
         {
-            Type Pump;
-            
-            Pump = Type.GetTypeFromProgID("wwHelp.wwHelpForm");
+            Type ComType = Type.GetTypeFromProgID("wwHelp.wwHelpForm");
             
             try
             {
-                object objTopic = (object) Activator.CreateInstance(Pump);
-                return new wwHelpForm(objTopic);
+                return new wwHelpForm(Activator.CreateInstance(ComType));
             }
             catch  {}
 

@@ -57,7 +57,7 @@ namespace Westwind.wwReflection
             }
         }
 
-        #region AppDoamin Management
+        #region AppDomain Management
 
         /// <summary>
         /// Creates a new AppDomain for execution of the Addin DLL

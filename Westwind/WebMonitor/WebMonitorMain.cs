@@ -1051,9 +1051,7 @@ namespace Westwind.WebMonitor
 			}
 			else if ( Sender is TD.SandBar.MenuButtonItem )
 			{
-				TD.SandBar.MenuButtonItem ButtonItem = null;
-
-				ButtonItem = ((TD.SandBar.MenuButtonItem) Sender);			
+				TD.SandBar.MenuButtonItem ButtonItem = (TD.SandBar.MenuButtonItem) Sender;
 
 				// *** Check for Command vs a text click						
 				if (ButtonItem.Tag != null)
@@ -1098,7 +1096,7 @@ namespace Westwind.WebMonitor
 				}
 				else
 				{
-					ToolClickHandler(((TD.SandBar.MenuButtonItem) Sender).Text);					
+					ToolClickHandler(ButtonItem.Text);					
 				}
 			}
 		}

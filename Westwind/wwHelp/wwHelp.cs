@@ -55,8 +55,7 @@ namespace Westwind.wwHelp
         {
             // The enum is passed through unchanged here, while LoadTopic converts it to an int
             // before the call.
-            bool Result = (bool) wwUtils.CallMethodCom(m_Inst,"OpenForm",Pk,TopicType);
-            return Result;
+            return (bool) wwUtils.CallMethodCom(m_Inst,"OpenForm",Pk,TopicType);
         }
         public bool OpenForm(string Pk) 
         {
@@ -152,11 +151,7 @@ namespace Westwind.wwHelp
         /// <param name="TopicType">The type of the key value sent in the PK key value.</param>
         public bool LoadTopic(string Pk,TopicTypes TopicType)
         {
-            int iType = (int) TopicType;
-
-            bool Result = (bool) wwUtils.CallMethodCom(m_Inst,"LoadTopic",Pk,iType);
-            
-            return Result;
+            return (bool) wwUtils.CallMethodCom(m_Inst,"LoadTopic",Pk,(int) TopicType);
         }
         public bool LoadTopic(string Pk)
         {
@@ -289,7 +284,7 @@ namespace Westwind.wwHelp
                 return null;
             }
                             
-            return  (DataRowCollection) XData.Tables[0].Rows;
+            return XData.Tables[0].Rows;
         }
 
 
@@ -299,9 +294,7 @@ namespace Westwind.wwHelp
         public object GetProperty(string Property)
         {
             // The COM result is returned as it comes, whatever its type.
-            object Result = wwUtils.CallMethodCom(m_Inst,"GetProperty",new object[2] {Property, String.Empty});
-
-            return Result;
+            return wwUtils.CallMethodCom(m_Inst,"GetProperty",new object[2] {Property, String.Empty});
         }
 
 

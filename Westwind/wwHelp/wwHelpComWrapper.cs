@@ -16,7 +16,6 @@ namespace Westwind.wwHelp
         {
             set
             {
-                m_Inst = null;
                 m_Inst = value;
             }
             get { return m_Inst; }

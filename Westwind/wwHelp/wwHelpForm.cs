@@ -143,8 +143,7 @@ namespace Westwind.wwHelp
             get { 
                 // Convert.ToInt32 handles numeric COM types other than int before the enum cast; a
                 // value outside the enum still casts without error.
-                int ViewMode = Convert.ToInt32(wwUtils.GetPropertyCom(m_Inst,"nViewMode"));
-                return (ViewerModes) ViewMode;
+                return (ViewerModes) Convert.ToInt32(wwUtils.GetPropertyCom(m_Inst,"nViewMode"));
             }
 
             set {

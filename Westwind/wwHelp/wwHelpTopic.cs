@@ -21,7 +21,7 @@ namespace Westwind.wwHelp
 
 		public object this[string index]
 		{
-			get { return (object)wwUtils.GetPropertyCom(m_Inst,index); }
+			get { return wwUtils.GetPropertyCom(m_Inst,index); }
 			set { wwUtils.SetPropertyCom(m_Inst, index, value); }
 		}
 

@@ -51,7 +51,6 @@ namespace Westwind.wwReflection
 
             object loAddin = null;
             wwHelpForm lHelp = null;
-            bool lResult = false;
 
             try
             {
@@ -61,10 +60,8 @@ namespace Westwind.wwReflection
                 lHelp = new wwHelpForm(Parameter);
 
                 // *** Call the requested addin method
-                lResult = (bool)loAddin.GetType().InvokeMember(Method, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
+                return (bool)loAddin.GetType().InvokeMember(Method, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
                     null, loAddin, new object[]{ lHelp } );
-
-                return lResult;
             }
             catch (Exception e)
             {

@@ -40,9 +40,6 @@ namespace Westwind.wwReflection
 
             #endregion
  
-            if (oRefObject == null)
-                return null;
-          
             return oRefObject as AddinExecution;
         }
 

@@ -56,9 +56,6 @@ public class AppDomainObjectFactory : MarshalByRefObject
                 Object = LocalAppDomain.CreateInstanceFrom(Assembly,ClassName).Unwrap();
             }
             catch (Exception) { return null; }
-            
-            if (Object == null)
-                return null;
 
             return Object;
         }

@@ -193,8 +193,7 @@ namespace Westwind.WebMonitor.Components
 				loReader.XmlResolver = null;
 				xtr = loReader;
 
-				WebMonitorSerializer ConfigurationObject = new WebMonitorSerializer();
-				ConfigurationObject = (WebMonitorSerializer) Serializer.Deserialize(xtr);
+				WebMonitorSerializer ConfigurationObject = (WebMonitorSerializer) Serializer.Deserialize(xtr);
 
 				Config = ConfigurationObject.Config;
 
@@ -240,7 +239,7 @@ namespace Westwind.WebMonitor.Components
 			int tnLength = Sites.GetLength(0);
 			for(int lnx=0; lnx < tnLength; lnx++)
 			{
-				WebMonitorSite loSite = (WebMonitorSite) Sites[lnx];
+				WebMonitorSite loSite = Sites[lnx];
 				if ( loSite == null )
 					continue;
 				if(loSite.SiteId == lcId)

@@ -43,7 +43,7 @@ namespace Westwind.WebMonitor
 		private System.Windows.Forms.GroupBox groupBox3;
 		private Westwind.Windows.wwTextBox wwTextBox3;
 		private System.Windows.Forms.Label label10;
-		private Westwind.WebMonitor.Components.WebMonitorAutoLaunchMode bLaunchOnStartup;
+		private Westwind.WebMonitor.Components.WebMonitorAutoLaunchMode nLaunchOnStartup;
 		private System.Windows.Forms.Label label11;
 		private Westwind.Windows.wwTextBox txtDetailFileSize;
 		private Westwind.Windows.wwTextBox txtDetailLogFileSize;
@@ -708,8 +708,8 @@ namespace Westwind.WebMonitor
 
         public Westwind.WebMonitor.Components.WebMonitorAutoLaunchMode LaunchOnStartup
 		{
-			set {bLaunchOnStartup = value;}
-			get { return bLaunchOnStartup;}
+			set {nLaunchOnStartup = value;}
+			get { return nLaunchOnStartup;}
 		}
 		
 		/// <summary>

@@ -11,7 +11,7 @@ namespace Westwind.WebMonitor.Components
     [ProgId("WebMonitor.WebMonitorConfig")]
     public class WebMonitorConfig : System.MarshalByRefObject
 	{
-		WebMonitorAutoLaunchMode bLaunchOnStartup;
+		WebMonitorAutoLaunchMode nLaunchOnStartup;
 
 		private string cMailServer="";
 		private string cMailServerUsername="";
@@ -108,8 +108,8 @@ namespace Westwind.WebMonitor.Components
 
 		public WebMonitorAutoLaunchMode LaunchOnStartup
 		{
-			get { return bLaunchOnStartup; }
-			set { bLaunchOnStartup = value; }
+			get { return nLaunchOnStartup; }
+			set { nLaunchOnStartup = value; }
 		}
 	}
 }

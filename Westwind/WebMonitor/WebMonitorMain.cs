@@ -583,12 +583,7 @@ namespace Westwind.WebMonitor
 					TD.SandBar.MenuButtonItem miAddin = null;
 					foreach(WebMonitorAddin Addin in Addins)
 					{	
-                        miAddin = new TD.SandBar.MenuButtonItem(Addin.Description);
-						// The tag is this add-in's position in the collection; ToolClickHandler
-						// parses it back to index Addins.
-						miAddin.Tag = "Addin_" + Index.ToString();
-						miAddin.Activate +=new System.EventHandler(this.ToolClickHandler);
-						this.mnuAddins.Items.Add(miAddin);
+						this.mnuAddins.Items.Add(NewAddinMenuItem(Addin.Description, Index));
 						Index++;
 					}
 
@@ -608,6 +603,19 @@ namespace Westwind.WebMonitor
 			// A new site list opens the getting-started help topic on first run.
 			if (SiteList.IsNewList)
 				Help.ShowHelp(this, oHelp.HelpNamespace, "_1i7026rog.htm" );
+		}
+
+		/// <summary>
+		/// The menu item of the add-in at Index in Addins.
+		/// </summary>
+		private TD.SandBar.MenuButtonItem NewAddinMenuItem(string Description, int Index)
+		{
+			TD.SandBar.MenuButtonItem miAddin = new TD.SandBar.MenuButtonItem(Description);
+			// The tag is this add-in's position in the collection; ToolClickHandler
+			// parses it back to index Addins.
+			miAddin.Tag = "Addin_" + Index.ToString();
+			miAddin.Activate +=new System.EventHandler(this.ToolClickHandler);
+			return miAddin;
 		}
 
 
@@ -1073,12 +1081,7 @@ namespace Westwind.WebMonitor
 						for (int x = 0; x < OldCount; x++)
 							this.mnuAddins.Items.RemoveAt(0);
 						for (int x = 0; x < Addins.Count; x++)
-						{
-							TD.SandBar.MenuButtonItem miAddin = new TD.SandBar.MenuButtonItem(Addins[x].Description);
-							miAddin.Tag = "Addin_" + x.ToString();
-							miAddin.Activate +=new System.EventHandler(this.ToolClickHandler);
-							this.mnuAddins.Items.Insert(x,miAddin);
-						}
+							this.mnuAddins.Items.Insert(x,NewAddinMenuItem(Addins[x].Description, x));
 						return;
 					}
 					else if (CtrlName == "Addin_Unload")

@@ -876,8 +876,9 @@ namespace Westwind.WebMonitor
 		private void oSiteView_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// A right click selects the node under the mouse, so the context menu acts on it.
-			if ( e.Button == MouseButtons.Right && oSiteView.GetNodeAt(e.X,e.Y) != null )
-				oSiteView.SelectedNode = oSiteView.GetNodeAt(e.X,e.Y);
+			TreeNode Clicked = oSiteView.GetNodeAt(e.X,e.Y);
+			if ( e.Button == MouseButtons.Right && Clicked != null )
+				oSiteView.SelectedNode = Clicked;
 
 			TreeNode Node = oSiteView.SelectedNode ;
 			if (Node == null)
